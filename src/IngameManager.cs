@@ -272,6 +272,7 @@ public class IngameManager : MonoBehaviour
         }
 
         GPGS = GetComponent<GPGS>();
+        anim = GetComponent<Animator>();
 
         // Starting with playerChange true plays the blink fade at the start and holds off damage
         // until it ends.
