@@ -1766,6 +1766,7 @@ public class IngameManager : MonoBehaviour
         SaveData(1); // 1=연속게임
 
         Time.timeScale = 0f;
+        isGameOver = true;
         FinishGUI.SetActive(true);
         game_finish = true;
 

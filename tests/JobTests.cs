@@ -320,7 +320,7 @@ public class JobTests : SceneTest
         Assert.Equal(1, Count("PlayClipAtPoint sound 6"));
         Assert.Equal(250, Social.Scores[GPGS.BoardId]);
         Assert.Equal("120", PlayerPrefs.GetString("u_gold"));
-        Assert.Equal(new[] { "Adbrix.firstTimeExperience Play_easy1", "Adbrix.retention Play_easy1" }, Engine.Records.Where(r => r.StartsWith("Adbrix")).Take(2));
+        Assert.Equal(new[] { "Adbrix.firstTimeExperience Play_easy1", "Adbrix.retention Play_easy1" }, Engine.Records.Where(r => r.StartsWith("Adbrix")));
     }
 
     [Fact]

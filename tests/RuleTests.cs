@@ -193,6 +193,23 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void UnpausingAfterGameOverDoesNotResumeTheRun()
+    {
+        var m = Load(partner: "0");
+        InGameScene.Frames(1);
+        m.healthBarSlider1.value = 0;
+        InGameScene.Frames(6);
+        var score = m.Text_score.text;
+
+        m.Pause();
+        m.UnPause();
+        InGameScene.Frames(120);
+        Assert.Equal(score, m.Text_score.text);
+        Assert.Equal(1, Count("Adbrix.retention Play_easy1"));
+        Assert.Equal(0, Count("Adbrix.retention Play_easy2"));
+    }
+
+    [Fact]
     public void RecordNotBeatenIsKept()
     {
         Global.myrecord_score = "100000";
