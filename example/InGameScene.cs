@@ -151,7 +151,7 @@ public static class InGameScene
     public static void Release(GameButton button) => button.OnPointerUp(new PointerEventData());
 
     /// <summary>An object of that tag in the player's way, as a course would place it.</summary>
-    public static GameObject Contact(string tag)
+    static GameObject Contact(string tag)
     {
         var thing = new GameObject(tag, typeof(SpriteRenderer), typeof(Animator), typeof(Collider2D)) { tag = tag };
         thing.transform.position = new Vector3(-2, 1, 0);
