@@ -48,11 +48,17 @@ public static class Program
                 case "release" when button != null:
                     InGameScene.Release(button);
                     break;
+                case "trigger" or "collide" when Time.timeScale == 0f:
+                    Console.WriteLine("time is stopped: no contact reaches the player");
+                    break;
                 case "trigger" when words.Length > 1:
                     InGameScene.Trigger(manager, words[1]);
                     break;
                 case "collide" when words.Length > 1:
                     InGameScene.Collide(manager, words[1]);
+                    break;
+                case "tag" when !manager.TagBtn.GetComponent<Button>().interactable:
+                    Console.WriteLine("the tag button is disabled");
                     break;
                 case "tag":
                     manager.CharChange(2);
