@@ -359,9 +359,9 @@ public class IngameManager : MonoBehaviour
     {
     	PlayTime += Time.deltaTime;
 
-        // Both bars at zero ends the run here. The gameover_start flag limits this path to one
-        // GameOver call. A second character that was never chosen starts at 0, so in a solo run
-        // only bar 1 decides this.
+        // Both bars at zero ends the run here. GameOver sets gameover_start, so this check never
+        // runs it again after health() or StageClear has. A second character that was never chosen
+        // starts at 0, so in a solo run only bar 1 decides this.
         if (healthBarSlider1.value <= 0f && healthBarSlider2.value <= 0f && gameover_start == false)
         {
             gameover_start = true;
@@ -1427,7 +1427,8 @@ public class IngameManager : MonoBehaviour
 
     public void UnPause()
     {
-        Time.timeScale = 1f;
+        // After GameOver time stays stopped, so the run does not go on behind the result screen.
+        Time.timeScale = isGameOver ? 0f : 1f;
         Pause_GUI.SetActive(false);
     }
 
@@ -1474,15 +1475,14 @@ public class IngameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// GameOver can run more than once per run (from Update and from health()). count_first limits
-    /// the play count and the gold record to one update. Score is a float, and it is compared
-    /// against the stored record after int.Parse, so the record is stored without decimals only if
-    /// Score is whole.
+    /// count_first limits the play count and the gold record to one update even if GameOver is
+    /// called more than once. Score is a float, and it is compared against the stored record after
+    /// int.Parse, so the record is stored without decimals only if Score is whole.
     /// </summary>
     public void GameOver()
     {
         Final_GUI.transform.FindChild("Canvas").transform.FindChild("score").GetComponent<Text>().text = string.Format("{0:#,###}", Score);
-        Final_GUI.transform.FindChild("Canvas").transform.FindChild("CoinTxt").GetComponent<Text>().text = string.Format("{0:#,###}", golds);
+        Final_GUI.transform.FindChild("Canvas").transform.FindChild("CoinTxt").GetComponent<Text>().text = string.Format("{0:#,##0}", golds);
 
         if (stageClear)
         {
@@ -1767,13 +1767,15 @@ public class IngameManager : MonoBehaviour
 
         Time.timeScale = 0f;
         isGameOver = true;
+        gameover_start = true;
         FinishGUI.SetActive(true);
         game_finish = true;
 
         // A new ad is requested only if the current one is not ready, so an already loaded ad is
-        // kept for the 150-frame display in Update.
+        // kept for the 150-frame display in Update. The one not ready is destroyed first.
         if (!interstitial.IsLoaded())
         {
+            interstitial.Destroy();
             RequestInterstitial();
         }
     }

@@ -200,10 +200,13 @@ public class RuleTests : SceneTest
         m.healthBarSlider1.value = 0;
         InGameScene.Frames(6);
         var score = m.Text_score.text;
+        var meter = m.Text_Meter.text;
 
         m.Pause();
         m.UnPause();
         InGameScene.Frames(120);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(meter, m.Text_Meter.text);
         Assert.Equal(score, m.Text_score.text);
         Assert.Equal(1, Count("Adbrix.retention Play_easy1"));
         Assert.Equal(0, Count("Adbrix.retention Play_easy2"));
