@@ -50,8 +50,8 @@ public class IngameManager : MonoBehaviour
     private int golds;                      // 최종 인게임 금액
     private int items1;                     // 인게임에서 사용량
     private int items2;
-    private int items3;                     // 인게임에서 사용량
-    private int items4;                     // 인게임에서 사용량
+    private int tagItems;                   // 인게임에서 사용량
+    private int coinItems;                  // 인게임에서 사용량
     private int coinPlus;                   // 코인 패시브 상승 계수
     private float Score;                    // 점수
     private float ScorePlus;                // 기본 재화 획득량의 증가*(1+*)
@@ -246,8 +246,8 @@ public class IngameManager : MonoBehaviour
             healthBarSlider2.value = 0f;
         }
 
-        items3 = int.Parse(Global.u_item01);
-        items4 = int.Parse(Global.u_item02);
+        tagItems = int.Parse(Global.u_item01);
+        coinItems = int.Parse(Global.u_item02);
 
         game_speed = Global.game_speed;
         ScorePlus = game_speed;
@@ -257,11 +257,11 @@ public class IngameManager : MonoBehaviour
 
         // One coin-doubling item is used at the start of every run. The reduced count reaches
         // storage through SaveData.
-        if (items4 > 0)
+        if (coinItems > 0)
         {
             Item_Coin.SetActive(true);
             Final_GUI.transform.FindChild("Canvas").transform.FindChild("Coinx2").gameObject.SetActive(true);
-            items4--;
+            coinItems--;
             coinPlus = 2;
         }
         else
@@ -698,7 +698,7 @@ public class IngameManager : MonoBehaviour
                 }
             }
 
-            item3_count.text = string.Format("{0}", items3);
+            item3_count.text = string.Format("{0}", tagItems);
 
         }
 
@@ -1225,7 +1225,7 @@ public class IngameManager : MonoBehaviour
         }
         else if (type == 2)
         {
-            if (items3 > 0 && CharChoice2 != 0)
+            if (tagItems > 0 && CharChoice2 != 0)
             {
                 // The cooldown and disabled button apply even if neither branch below swaps
                 // because the other character is dead.
@@ -1244,7 +1244,7 @@ public class IngameManager : MonoBehaviour
                     rect2.localPosition = new Vector3(rect2.localPosition.x - 24, rect2.localPosition.y + 17, 0);
                     BackBG1.SetActive(true);
                     BackBG2.SetActive(false);
-                    items3--;
+                    tagItems--;
                     playerChange = true;
                 }
                 else if (PlayerChoice == 2 && !player1Dead)
@@ -1258,7 +1258,7 @@ public class IngameManager : MonoBehaviour
                     rect2.localPosition = new Vector3(rect2.localPosition.x + 24, rect2.localPosition.y - 17, 0);
                     BackBG1.SetActive(false);
                     BackBG2.SetActive(true);
-                    items3--;
+                    tagItems--;
                     playerChange = true;
                 }
             }
@@ -1376,8 +1376,8 @@ public class IngameManager : MonoBehaviour
     /// </summary>
     void SaveData(int type)
     {
-        Global.u_item01 = items3.ToString();
-        Global.u_item02 = items4.ToString();
+        Global.u_item01 = tagItems.ToString();
+        Global.u_item02 = coinItems.ToString();
 
         PlayerPrefs.SetString("u_item01", Global.u_item01);
         PlayerPrefs.SetString("u_item02", Global.u_item02);
