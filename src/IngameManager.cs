@@ -30,7 +30,7 @@ public class IngameManager : MonoBehaviour
     public GameButton GB;
     public GameButton GB2;
     public GameObject TagBtn;
-    float nextTime;
+    float nextTimeDrain;
     public Slider healthBarSlider1;          //현재 체력을 나타 냄 0~100
     public Slider healthBarSlider2;
     private bool isGameOver;
@@ -38,15 +38,15 @@ public class IngameManager : MonoBehaviour
     public GameObject Handle1;
     public GameObject Handle2;
     private bool isHandle;
-    float nextTime2;
+    float nextTimeTick;
     float nextTime4;
-    float nextTime3;
+    float nextTimeFever;
     // 아이템 관련
     public Animator Player;
     private Animator animator;
     public Canvas Hp1;
     public Canvas Hp2;
-    private float time = 0;               // currentTime
+    private float fadeTime = 0;           // time since the last fade step
     private int golds;                      // 최종 인게임 금액
     private int items1;                     // 인게임에서 사용량
     private int items2;
@@ -81,7 +81,7 @@ public class IngameManager : MonoBehaviour
     private bool SoundOn;
     private bool FeverImg;
     private bool SystemOpens;
-    private int secTime;
+    private int finishFrames;
     private bool gameover_start;
     private bool DamageExit;
     private bool tagDelay;
@@ -334,8 +334,8 @@ public class IngameManager : MonoBehaviour
 
     }
 
-    private float TimeLeft = 0.09f;
-    private float TimeLeft2 = 0.2f;
+    private float DrainInterval = 0.09f;
+    private float TickInterval = 0.2f;
     private float TimeLeft4 = 0.2f;
     private float fades = 0.7f;
 
@@ -385,13 +385,13 @@ public class IngameManager : MonoBehaviour
             }
         }
 
-        // secTime counts frames, not seconds. Update keeps running while Time.timeScale is 0 after
+        // finishFrames counts frames. Update keeps running while Time.timeScale is 0 after
         // GameOver, so the count still advances. At the 60 fps target, 150 frames is about 2.5 s
         // of finish banner before the ad or the result screen.
         if (game_finish)
         {
-            secTime++;
-            if (secTime >= 150)
+            finishFrames++;
+            if (finishFrames >= 150)
             {
                 FinishGUI.SetActive(false);
 
@@ -517,9 +517,9 @@ public class IngameManager : MonoBehaviour
                     FeverGUI.transform.FindChild("Fever").GetComponent<RectTransform>().localPosition -= new Vector3(0, 15f, 0);
                     // The hold restarts on every frame that "Fever" still moves, so the one second
                     // counts only after it has settled.
-                    nextTime3 = Time.time + 1f;
+                    nextTimeFever = Time.time + 1f;
                 }
-                else if (Time.time >= nextTime3)
+                else if (Time.time >= nextTimeFever)
                 {
                     FeverImg = true;
                 }
@@ -605,19 +605,19 @@ public class IngameManager : MonoBehaviour
         {
             // The drain runs every 0.09 s and takes 0.1 each time, about 1.11 HP per second.
             // Example: a level 1 character with 70 HP lasts about 63 s with no other damage.
-            if (Time.time >= nextTime)
+            if (Time.time >= nextTimeDrain)
             {
-                nextTime = Time.time + TimeLeft;
+                nextTimeDrain = Time.time + DrainInterval;
                 health();
             }
 
             // 핸들 점멸과, 재화 획득량 증가 계산
-            if (Time.time >= nextTime2)
+            if (Time.time >= nextTimeTick)
             {
                 // Passive score is 10 × ScorePlus every 0.2 s. With ScorePlus = 1, that is 50
                 // points per second.
                 Score += 10 * ScorePlus;
-                nextTime2 = Time.time + TimeLeft2;
+                nextTimeTick = Time.time + TickInterval;
 
                 // Only the handle of the active character blinks. Both handles are hidden on
                 // alternate 0.2 s ticks.
@@ -650,19 +650,19 @@ public class IngameManager : MonoBehaviour
                     isHandle = true;
                 }
 
-                // The fade steps only inside this 0.2 s block. So `time` gains one frame's delta
+                // The fade steps only inside this 0.2 s block. So fadeTime gains one frame's delta
                 // per tick, and at 60 fps that already passes 0.01. Alpha goes 0.7 → 0.4 in three
                 // steps, then up to 0.9 in five, about 1.6 s in all. playerChange and PlayerDamage
                 // stay true for that time, which blocks new damage.
                 if (playerChange || PlayerDamage)
                 {
-                    time += Time.deltaTime;
+                    fadeTime += Time.deltaTime;
 
-                    if (playerFade == 1 && time >= 0.01f)
+                    if (playerFade == 1 && fadeTime >= 0.01f)
                     {
                         fades += 0.1f;
                         Player.GetComponent<SpriteRenderer>().color = new Color(255, 255, 255, fades);
-                        time = 0;
+                        fadeTime = 0;
                         if (fades >= 0.9f)
                         {
                             // Alpha is reset to full, and the fade fields go back to their start
@@ -674,11 +674,11 @@ public class IngameManager : MonoBehaviour
                             playerFade = 0;
                         }
                     }
-                    else if (time >= 0.01f && playerFade == 0)
+                    else if (fadeTime >= 0.01f && playerFade == 0)
                     {
                         fades -= 0.1f;
                         Player.GetComponent<SpriteRenderer>().color = new Color(255, 255, 255, fades);
-                        time = 0;
+                        fadeTime = 0;
                         if (fades <= 0.4f)
                         {
                             playerFade = 1;
