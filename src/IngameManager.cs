@@ -86,11 +86,11 @@ public class IngameManager : MonoBehaviour
     private bool DamageExit;
     private bool tagDelay;
     float RecoveryTime;
-    private bool coin_count;
+    private bool gold_added;
 
     private bool stageClear;
     private bool game_finish;
-    private bool count_first;
+    private bool play_counted;
 
     //광고
     private string adUnitIdInterst;
@@ -1371,7 +1371,7 @@ public class IngameManager : MonoBehaviour
 
     /// <summary>
     /// Type 0 (replay or lobby) saves only the consumable items. A positive type also adds the
-    /// run's gold into the stored total. coin_count makes sure the gold is added once even if
+    /// run's gold into the stored total. gold_added makes sure the gold is added once even if
     /// GameOver runs more than once.
     /// </summary>
     void SaveData(int type)
@@ -1383,7 +1383,7 @@ public class IngameManager : MonoBehaviour
         PlayerPrefs.SetString("u_item02", Global.u_item02);
         if (type > 0)
         {
-            if (!coin_count)
+            if (!gold_added)
             {
                 // u_score holds the last run's score, not the best one. The best score is kept in
                 // myrecord_score.
@@ -1391,7 +1391,7 @@ public class IngameManager : MonoBehaviour
                 int gold = int.Parse(Global.u_gold);
                 gold = golds + gold;
                 Global.u_gold = gold.ToString();
-                coin_count = true;
+                gold_added = true;
             }
 
             PlayerPrefs.SetString("u_score", Global.u_score);
@@ -1475,7 +1475,7 @@ public class IngameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// count_first limits the play count and the gold record to one update even if GameOver is
+    /// play_counted limits the play count and the gold record to one update even if GameOver is
     /// called more than once. Score is a float, and it is compared against the stored record after
     /// int.Parse, so the record is stored without decimals only if Score is whole.
     /// </summary>
@@ -1501,7 +1501,7 @@ public class IngameManager : MonoBehaviour
             Global.myrecord_playtime = System.Math.Round(PlayTime).ToString();
         }
 
-        if(!count_first)
+        if(!play_counted)
         {
             Global.myrecord_play = (int.Parse(Global.myrecord_play) + 1).ToString();
 
@@ -1510,7 +1510,7 @@ public class IngameManager : MonoBehaviour
                 Global.myrecord_gold = golds.ToString();
             }
 
-            count_first = true;
+            play_counted = true;
         }
 
         if (Score > int.Parse(Global.myrecord_score))
