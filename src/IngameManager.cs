@@ -705,7 +705,7 @@ public class IngameManager : MonoBehaviour
 
 
         // 발사
-        if (GB2.isClick_Gas)
+        if (GB2.isClick_Fire)
         {
             // Each frame the fire button reports a click, one shuriken is scheduled 0.1 s later so
             // it matches the attack animation.
