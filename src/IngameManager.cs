@@ -242,7 +242,7 @@ public class IngameManager : MonoBehaviour
         }
         else
         {
-            Hp2.GetComponent<Canvas>().enabled = false;
+            Hp2.enabled = false;
             healthBarSlider2.value = 0f;
         }
 
@@ -1388,9 +1388,7 @@ public class IngameManager : MonoBehaviour
                 // u_score holds the last run's score, not the best one. The best score is kept in
                 // myrecord_score.
                 Global.u_score = Score.ToString();
-                int gold = int.Parse(Global.u_gold);
-                gold = golds + gold;
-                Global.u_gold = gold.ToString();
+                Global.u_gold = (golds + int.Parse(Global.u_gold)).ToString();
                 gold_added = true;
             }
 
