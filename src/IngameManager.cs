@@ -346,7 +346,7 @@ public class IngameManager : MonoBehaviour
     int CharChoice1 = 1;     // 캐릭터 작업
     int CharChoice2 = 9;
     int PlayerChoice = 1;   // 1=player01, 2=player02
-    float game_speed = 1f; // 사전 작업용, GlobalVariables 로부터 데이터를 가져옴
+    float game_speed = 1f; // 사전 작업용, Global 로부터 데이터를 가져옴
     int[] HpValue = new int[10];
     int[] UpValue = new int[10];
     int char01_lv = 1;
