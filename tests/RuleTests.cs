@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules and branches that the jobs rest on, related cases grouped.</summary>
+/// <summary>The rules and branches that gameplay rests on, related cases grouped.</summary>
 public class RuleTests : SceneTest
 {
     [Fact]

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job of the in-game scene (../shared/jobs.md), in its order.</summary>
-public class JobTests : SceneTest
+/// <summary>One test for each thing the in-game scene does, from stage setup to replay.</summary>
+public class GameplayTests : SceneTest
 {
     [Theory]
     [InlineData("1", "Easy", "STAGE 1", "stage_easy", "BackGround1", "EasyStage")]
