@@ -19,14 +19,13 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    /// <summary>The value is held between minValue and maxValue (0 and 1 until they are set).</summary>
+    /// <summary>The value is held between 0 and maxValue (1 until it is set).</summary>
     public class Slider : Behaviour
     {
-        float min, max = 1, current;
+        float max = 1, current;
 
-        public float minValue { get => min; set { min = value; this.value = current; } }
         public float maxValue { get => max; set { max = value; this.value = current; } }
-        public float value { get => current; set => current = Math.Clamp(value, min, max); }
+        public float value { get => current; set => current = Math.Clamp(value, 0, max); }
     }
 }
 
